@@ -61,6 +61,8 @@ public class WyborLidera : UnityEngine.MonoBehaviour
     {
         dane.stan[1] = (int)UnityEngine.Mathf.Round(dane.stan[1] / 100f * 50);
         dane.efekty.Add(new UnityEngine.Vector2(9, 2));
+        panel.druzyna.Remove(dane.gameObject);
+        panel.druzyna.Insert(0, dane.gameObject);
     }
     public virtual void Update()
     {

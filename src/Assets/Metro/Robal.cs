@@ -149,6 +149,7 @@ public virtual IEnumerator Atak()
  public virtual void Usmierc()
 {
     panel.zyweRobale--;
+    tag = "Untagged";
     panel.Usmierc("Usmiercanie", gameObject);
     Destroy(this);
 }

@@ -10,7 +10,7 @@ using Xunit;
 
 // Plays the game as the console start does: its scenes, its frames and its button presses,
 // each test in a working directory of its own (PlayerPrefs and plik.txt live there).
-public abstract class Play
+public abstract class Play : IDisposable
 {
 	protected Play()
 	{
@@ -20,7 +20,11 @@ public abstract class Play
 		Directory.SetCurrentDirectory(directory);
 		UnityEngine.Random.InitState(7);
 		Time.timeScale = 1;
+		Player.errors.Clear();
 	}
+
+	// No script threw on the way.
+	public void Dispose() => Assert.Empty(Player.errors);
 
 	protected static void Scene(int index)
 	{

@@ -12,6 +12,8 @@ public class DayTests : Play
 		Panel panel = Panel;
 		panel.bronie[4] = 1;
 		Press("OknoDruzyna");
+		Assert.Equal(new Vector3(0, 0, -3), panel.komendy.kamera.position);
+		Assert.False(panel.swiat.gameObject.activeSelf);
 		GameObject focus = panel.druzynaWolni[0];
 		Assert.Equal(Data(focus).imie, Text("Druzyna", "Imie"));
 		foreach (GameObject member in panel.druzyna) Assert.Contains(Data(member).imie + " - Health: ", Text("Druzyna", "Opis"));
@@ -28,6 +30,7 @@ public class DayTests : Play
 		Press("Cofnij");
 		Assert.True(Shown("Glowna"));
 		Assert.True(panel.swiat.gameObject.activeSelf);
+		Assert.Equal(new Vector3(48, 7, 55), panel.komendy.kamera.position);
 	}
 
 	[Fact]
@@ -60,6 +63,7 @@ public class DayTests : Play
 		panel.bronie[2] = 1;
 		panel.rezerwy[7] = 4;
 		Press("OknoStatus");
+		Assert.Equal("Land research: 4\nBarricade: 3\nBarricade upgrade (level 1): 20\nCar (free 1/1): 8\nCar upgrade (fuel 5): 3", Text("Warsztat", "Opis"));
 		Assert.Equal("Ammo: 0\nSpecial parts: 4\nWood: 6\nBooks: 0\nMedicines: 0\nFuel: 20\nFood: 16\nGarbage: 4/10\nWeapons: 3/1\nMembers: 4/3", Text("Status", "Surowce"));
 	}
 
@@ -131,5 +135,30 @@ public class DayTests : Play
 		Assert.DoesNotContain(panel.druzyna, m => Data(m).imie == refused);
 		Assert.False(panel.faza);
 		Assert.Equal(0, panel.zyweRobale);
+	}
+
+	[Fact]
+	public void TheSwarmRaisesTheRiskNearItsMarkerUntilItPasses()
+	{
+		NewGame();
+		Panel panel = Panel;
+		EndTurn();
+		Press("ZamknijPodsumowanie");
+		AnswerUntil("Day 1");
+		Until(() => Panel != panel);
+		Player.Frames(10);
+		panel = Panel;
+		int[] swarm = panel.wydarzenia.warunek;
+		Transform map = panel.komendy.mapa.GetChild(0), marker = map.GetChild(2);
+		Assert.True(marker.gameObject.activeSelf);
+		Assert.Equal(new Vector3(swarm[1] * 200, swarm[2] * 200, 0), marker.localPosition);
+		float[] distance = Enumerable.Range(4, 7).Select(i => Vector3.Distance(marker.localPosition, map.GetChild(i).localPosition)).ToArray();
+		int[] risk = panel.miejsceZagrozenieRoj;
+		Assert.Equal(System.Array.IndexOf(distance, distance.Min()), System.Array.IndexOf(risk, risk.Max()));
+		Assert.True(risk.Max() > 0);
+		EndTurn();
+		Press("ZamknijPodsumowanie");
+		AnswerUntil("Swarm");
+		Assert.Equal(new int[7], panel.miejsceZagrozenieRoj);
 	}
 }

@@ -89,7 +89,7 @@ public static class Scenes
 		return camera;
 	}
 
-	public static void BuildGame()
+	static void BuildGame()
 	{
 		GameObject camera = MainCamera(), canvas = Ui("Canvas", null);
 		GameObject glowna = Window(canvas, "Glowna", new string[0]);
@@ -170,7 +170,7 @@ public static class Scenes
 		komendy.kamera = camera.transform;
 	}
 
-	public static void BuildTutorial()
+	static void BuildTutorial()
 	{
 		GameObject camera = MainCamera(), canvas = Ui("Canvas", null);
 		GameObject message = Window(canvas, "Okno", new[] { "Napis" }, "Ok");

@@ -73,16 +73,13 @@ namespace UnityEngine
 			return copy;
 		}
 
-		// What Unity serializes: public fields (and [SerializeField] ones), one-dimensional arrays and lists
+		// What Unity serializes: public fields, one-dimensional arrays and lists
 		// copied, references into the copied hierarchy pointing at the copies.
 		static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
 		{
-			for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || (f.FieldType.IsArray && f.FieldType.GetArrayRank() > 1)) continue;
-					if (f.IsPublic || f.IsDefined(typeof(SerializeField))) f.SetValue(to, CopyValue(f.GetValue(from), map));
-				}
+			foreach (FieldInfo f in from.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+				if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && !(f.FieldType.IsArray && f.FieldType.GetArrayRank() > 1))
+					f.SetValue(to, CopyValue(f.GetValue(from), map));
 		}
 
 		static object CopyValue(object value, Dictionary<Object, Object> map)
@@ -116,7 +113,6 @@ namespace UnityEngine
 		public Transform transform { get; }
 		public GameObject gameObject => this;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
 		public GameObject(string name, params Type[] types) : this(name, types.Contains(typeof(RectTransform)))
 		{
@@ -271,6 +267,4 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public class HideInInspector : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute { }
 }

@@ -77,7 +77,7 @@ namespace UnityEngine
 				if (enter > exit || enter < 0 || enter > maxDistance) continue;
 				maxDistance = enter;
 				found = true;
-				hitInfo = new RaycastHit { collider = c, transform = c.transform, point = origin + direction * enter, distance = enter };
+				hitInfo = new RaycastHit { transform = c.transform, point = origin + direction * enter };
 			}
 			return found;
 		}

@@ -59,7 +59,6 @@ namespace UnityEngine
 			Resume(null);
 			Resume(typeof(WaitForEndOfFrame));
 			Input.Clear();
-			Time.frameCount++;
 			EndOfFrame();
 		}
 
@@ -219,7 +218,6 @@ namespace UnityEngine
 		public static float time;
 		public static float deltaTime;
 		public static float fixedDeltaTime = 0.02f;
-		public static int frameCount;
 	}
 
 	public enum KeyCode { A, D, Escape, LeftArrow, RightArrow }

@@ -66,6 +66,8 @@ public static class Program
 		if (type == typeof(bool)) return bool.Parse(words[1]);
 		if (type == typeof(Vector3)) return Point(words);
 		if (type == typeof(Text)) return UnityEngine.Object.FindObjectsOfType<Text>().First(t => t.name == words[1]);
+		// A person, as a button that hands one over: the member of the colony's team with that name.
+		if (type == typeof(Dane)) return GameObject.FindGameObjectWithTag("GameController").GetComponent<Panel>().druzyna.Select(m => m.GetComponent<Dane>()).First(d => d.imie == words[1]);
 		return string.Join(" ", words.Skip(1));
 	}
 

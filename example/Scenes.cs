@@ -186,7 +186,9 @@ public static class Scenes
 		Window(canvas, "Druzyna", new[] { "Imie", "Opis" });
 		Window(canvas, "Samochod", new string[0], "Tak");
 		Window(canvas, "Status", new[] { "Surowce" }, "Buduj");
-		Window(canvas, "Budowanie", new string[0], "Potwierdz").transform.GetChild(0).gameObject.SetActive(false);
+		GameObject building = Window(canvas, "Budowanie", new string[0], "Potwierdz");
+		building.SetActive(true);
+		building.transform.GetChild(0).gameObject.SetActive(false);
 		Window(canvas, "DruzynaBron", new[] { "Imie" }, "ZmienTryb", "Stan", "Akcje").transform.Find("Akcje").gameObject.SetActive(false);
 		Window(canvas, "BronieEkwipunek", new string[0], "Pistolet");
 		Window(canvas, "ObsadzanieCzlonkow", new[] { "Imie", "Opis" }, "Dodaj");

@@ -82,11 +82,11 @@ public class NightTests : Play
 		Dane banished = Data(panel.druzyna[1]), other = Data(panel.druzyna[2]);
 		banished.efekty[0] = other.efekty[0] = new Vector2(0, 0);
 		int morale = other.stan[1];
-		panel.wydarzenia.Banicja(banished);
+		Press("Banicja", banished.imie);
 		Assert.StartsWith("Your people don't like", panel.komunikat.transform.GetChild(1).GetComponent<UnityEngine.UI.Text>().text);
 		Assert.Equal(morale - 5, other.stan[1]);
 		banished.efekty.Add(new Vector2(9, 1));
-		panel.wydarzenia.Banicja(banished);
+		Press("Banicja", banished.imie);
 		Assert.StartsWith("Your people understand", panel.komunikat.transform.GetChild(1).GetComponent<UnityEngine.UI.Text>().text);
 		Assert.Equal(morale - 5, other.stan[1]);
 	}

@@ -43,7 +43,7 @@ public class TutorialTests : Play
 		Click(43, 0, 38);
 		Assert.False(Window("Budowanie").GetChild(0).gameObject.activeSelf);
 		Click(44, 0, 38);
-		Assert.True(Window("Budowanie").GetChild(0).gameObject.activeSelf);
+		Assert.True(Shown("Budowanie") && Window("Budowanie").GetChild(0).gameObject.activeSelf);
 		Assert.Equal(0, barricades.childCount);
 		Press("ZakonczOkno");
 		Assert.Equal(1, barricades.childCount);

@@ -186,9 +186,7 @@ public static class Scenes
 		Window(canvas, "Druzyna", new[] { "Imie", "Opis" });
 		Window(canvas, "Samochod", new string[0], "Tak");
 		Window(canvas, "Status", new[] { "Surowce" }, "Buduj");
-		GameObject building = Window(canvas, "Budowanie", new string[0], "Potwierdz");
-		building.SetActive(true);
-		building.transform.GetChild(0).gameObject.SetActive(false);
+		Ui("Potwierdz", Ui("Budowanie", canvas), false);
 		Window(canvas, "DruzynaBron", new[] { "Imie" }, "ZmienTryb", "Stan", "Akcje").transform.Find("Akcje").gameObject.SetActive(false);
 		Window(canvas, "BronieEkwipunek", new string[0], "Pistolet");
 		Window(canvas, "ObsadzanieCzlonkow", new[] { "Imie", "Opis" }, "Dodaj");

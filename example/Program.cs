@@ -26,10 +26,19 @@ public static class Program
 			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) continue;
 			int frames = framesAfterAction;
-			if (words[0] == "key") Input.Press(Enum.Parse<KeyCode>(words[1], true));
-			else if (words[0] == "wait") frames = int.Parse(words[1]);
-			else if (words[0] == "click") Input.Click(Camera.main.WorldToScreenPoint(Point(words)));
-			else if (!Press(words)) Console.WriteLine("(nothing on screen answers " + words[0] + ")");
+			try
+			{
+				if (words[0] == "key") Input.Press(Enum.Parse<KeyCode>(words[1], true));
+				else if (words[0] == "wait") frames = int.Parse(words[1]);
+				else if (words[0] == "click") Input.Click(Camera.main.WorldToScreenPoint(Point(words)));
+				else if (!Press(words)) Console.WriteLine("(nothing on screen answers " + words[0] + ")");
+			}
+			// A missing, malformed or unknown argument: the line is not taken.
+			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is OverflowException || e is ArgumentException || e is InvalidOperationException)
+			{
+				Console.WriteLine("(cannot take \"" + line + "\": " + e.Message + ")");
+				continue;
+			}
 			Run(frames);
 		}
 	}

@@ -67,6 +67,7 @@ public class AttackTests : Play
 		Assert.Equal(0, panel.zyweRobale);
 		Assert.Equal(0, panel.rezerwy[0]);
 		Assert.Equal(new[] { guards[0] }, Defenders());
+		Assert.Null(guards[0].GetComponent<BoxCollider>());
 		Assert.False(guards[1].activeSelf);
 		Assert.Null(guards[1].transform.parent);
 	}
@@ -82,6 +83,15 @@ public class AttackTests : Play
 		Assert.Equal(1, barricade.zdrowie);
 		Until(() => !barricade.gameObject);
 		Assert.Equal(140, alien.zdrowie);
+	}
+
+	[Fact]
+	public void AnAlienTouchingAnotherWalksOn()
+	{
+		NewGame();
+		Robal alien = Alien(new Vector3(44, 0, 20));
+		Alien(new Vector3(44, 0, 20));
+		Until(() => alien.transform.position.z > 25, 1000);
 	}
 
 	[Fact]

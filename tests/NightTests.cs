@@ -64,6 +64,19 @@ public class NightTests : Play
 	}
 
 	[Fact]
+	public void MedicineRefusedCostsAsMuchMoraleAsHealthIsMissing()
+	{
+		Day(100).rezerwy[4] = 5;
+		Dane ill = Data(Panel.druzyna[1]);
+		ill.stan[0] = 40;
+		Night();
+		AnswerUntil(ill.imie + " want some medicine");
+		int morale = ill.stan[1];
+		Press("OknoAkcja", "1");
+		Assert.Equal(morale - 6, ill.stan[1]);
+	}
+
+	[Fact]
 	public void AColonistWithNoHealthLeftDies()
 	{
 		Day(100);
@@ -73,6 +86,19 @@ public class NightTests : Play
 		Panel panel = Night();
 		AnswerUntil(Data(dying).imie + " died.");
 		Assert.DoesNotContain(dying, panel.druzyna);
+	}
+
+	[Fact]
+	public void ADeathCountsEachUnhappyMemberOnceAndTheyLeaveButNotTheLeader()
+	{
+		Panel panel = Day(100);
+		GameObject leader = panel.lider, dying = panel.druzyna[3];
+		Data(dying).stan[0] = 0;
+		Data(dying).efekty.Add(new Vector2(9, 0));
+		Data(panel.druzyna[1]).stan[1] = Data(panel.druzyna[2]).stan[1] = 0;
+		Night();
+		AnswerUntil("Day 1");
+		Assert.Equal(new[] { leader }, panel.druzyna);
 	}
 
 	[Fact]

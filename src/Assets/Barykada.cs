@@ -13,7 +13,7 @@ public class Barykada : MonoBehaviour {
 	
 	public void Zaatakowano (float dmg) {
 		zdrowie = (int) (zdrowie - (dmg - (dmg * pancerz)));
-		if(zdrowie < 0) {
+		if(zdrowie <= 0) {
 			Panel panel = (Panel) GameObject.FindGameObjectWithTag("GameController").GetComponent(typeof(Panel));
 			panel.Usmierc("Usmiercanie", gameObject);
 			Destroy(this);

@@ -499,7 +499,7 @@ public class Wydarzenia : MonoBehaviour
 				}
 				else if (vector == new Vector2(10, 4) && !panel.NowaChoroba(czlonek) && UnityEngine.Random.value > 0.7f)
 				{
-					dane.efekty.Remove(new Vector2(10, 0));
+					dane.efekty.Remove(new Vector2(10, 4));
 					for (int nowyStan = 0; nowyStan < 3; ++nowyStan)
 					{
 						dane.staty[nowyStan] = dane.statyOryginalne[nowyStan];
@@ -531,7 +531,7 @@ public class Wydarzenia : MonoBehaviour
 					continue;
 				}
 				dane.stan[1] = Mathf.Clamp(dane.stan[1] - 10, 0, 100);
-				if (dane.stan[1] < UnityEngine.Random.Range(10, 25) && dane.efekty[0] != new Vector2(1, 2) && dane.gameObject != lider)
+				if (dane.stan[1] < UnityEngine.Random.Range(10, 25) && dane.efekty[0] != new Vector2(1, 2) && dane.gameObject != lider && !buntownicy.Contains(czlonek))
 				{
 					buntownicy.Add(czlonek);
 				}
@@ -613,7 +613,7 @@ public class Wydarzenia : MonoBehaviour
 		if (wydarzenie.Contains("*"))
 		{
 			warunek[1] = -10;
-			OknoZagrozenie(wydarzenie);
+			OknoZagrozenie(wydarzenie.Split(";"[0])[0]);
 		}
 		else
 		{
@@ -711,7 +711,7 @@ public class Wydarzenia : MonoBehaviour
 	{
 		Dane dane = (Dane) ofiary[0].GetComponent(typeof(Dane));
 		napis.text = dane.imie + " is in pain...";
-		dane.stan[1] -= (100 - dane.stan[0] / 10);
+		dane.stan[1] -= (100 - dane.stan[0]) / 10;
 	}
 	public virtual  void PrzydzielanieLekowZgoda()
 	{

@@ -108,7 +108,7 @@ if(other.tag == "Pulapka")
 }
 public virtual void OnTriggerStay (Collider other)
 {
-       if (atak | other.tag == "Pulapka")
+       if (atak | (other.tag != "Ludzie" & other.tag != "Barykada"))
        return;
      StartCoroutine (Atak());
      if (other.tag == "Ludzie")

@@ -40,10 +40,11 @@ public class NowaRozgrywka : MonoBehaviour
     Zasoby zasoby = GetComponent(typeof(Zasoby)) as Zasoby;
 
     string sciezka = "";
-    if(!Application.isEditor) sciezka = Application.persistentDataPath + "\\";
+    if(!Application.isEditor) sciezka = Application.persistentDataPath + "/";
 
     StreamReader plik = File.OpenText(sciezka + "plik.txt");
     string[] linia = plik.ReadToEnd().Split("\n"[0]);
+    plik.Close();
 
     panel  = GameObject.FindGameObjectWithTag ("GameController").GetComponent(typeof(Panel)) as Panel;
 

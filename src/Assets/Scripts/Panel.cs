@@ -249,7 +249,7 @@ public class Panel : MonoBehaviour {
 	public void Zapisz()
 	{
 		string katalog = string.Empty;
-		if (!Application.isEditor) katalog = Application.persistentDataPath + "\\";
+		if (!Application.isEditor) katalog = Application.persistentDataPath + "/";
 		if (File.Exists(katalog + "plik.txt")) File.Delete(katalog + "plik.txt");
 		StreamWriter sw = File.CreateText(katalog + "plik.txt");
 		string tekst = null;
@@ -479,7 +479,7 @@ public class Panel : MonoBehaviour {
 		for (int i = 0; i < ludzie.Length; i++)
 		{
 			if (!ludzie[i]) continue;
-			Destroy(ludzie[i].gameObject.AddComponent(typeof(BoxCollider)));
+			Destroy(ludzie[i].gameObject.GetComponent(typeof(BoxCollider)));
 			int d = bronieStaty[ludzie[i].GetComponent<Dane>().bron, 0];
 			if (rezerwy[0] < d)
 			{
@@ -587,7 +587,7 @@ public class Panel : MonoBehaviour {
 				dane.efekty.Add(efekt);
 				tekst += czlonek.GetComponent<Dane>().imie + " - " + zasoby.efekty[(int)efekt.x, (int)efekt.y].Split(';')[0] + ", ";
 			}
-			tekst = tekst.Remove(tekst.Length - 2);
+			if (tekst.EndsWith(", ")) tekst = tekst.Remove(tekst.Length - 2);
 		}
 		if (czlonkowieStrataZdrowia.Count > 0)
 		{
@@ -639,6 +639,7 @@ public class Panel : MonoBehaviour {
 		{
 			Dane dane = lista[i].GetComponent<Dane>();
 			Vector2 efekt = dane.efekty[0];
+			bool auto = dane.auto;
 			int wartosc = 3;
 			if (dane.auto)
 			{
@@ -663,7 +664,7 @@ public class Panel : MonoBehaviour {
 					if (efekt == new Vector2(1, 6)) tablica[0]++;
 					break;
 				case 3:
-					if (efekt == new Vector2(2, 4) && dane.auto) tablica[5] += 2;
+					if (efekt == new Vector2(2, 4) && auto) tablica[5] += 2;
 					break;
 				case 4:
 					if (efekt == new Vector2(2, 6)) wartosc++;

@@ -113,6 +113,7 @@ else
 
 
  zejd=10;
+while(String.IsNullOrEmpty(efekty[rr,zejd-1]))zejd--;
 List<int> zajete=new List<int>();
 foreach(GameObject gg in p.druzyna) {Vector2 tt=gg.GetComponent<Dane>().efekty[0];
 	if(tt.x==rr)zajete.Add((int)tt.y);}
@@ -120,7 +121,7 @@ foreach(GameObject gg in p.druzyna) {Vector2 tt=gg.GetComponent<Dane>().efekty[0
  u=new bool[10];
 int wyl=0;
 i=0;
-for(; i<10;i++)
+for(; i<zejd;i++)
 {
  wyl=UnityEngine.Random.Range(0,zejd);
  if(u[wyl]||String.IsNullOrEmpty(efekty[rr,wyl])){i--;continue;}

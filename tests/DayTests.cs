@@ -145,8 +145,9 @@ public class DayTests : Play
 		for (int x = 0; x < 4; x++)
 			for (int y = 0; y < 10 && !string.IsNullOrEmpty(panel.zasoby.efekty[x, y]); y++)
 			{
-				GameObject member = panel.zasoby.WylosujCzlonek();
-				Data(member).efekty[0] = new Vector2(x, y);
+				GameObject member = new GameObject("Czlonek", typeof(Dane));
+				member.SetActive(false);
+				Data(member).efekty.Add(new Vector2(x, y));
 				panel.druzyna.Add(member);
 			}
 		Assert.True(System.Threading.Tasks.Task.Run(() => panel.zasoby.WylosujCzlonek()).Wait(5000));

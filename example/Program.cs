@@ -33,8 +33,8 @@ public static class Program
 				else if (words[0] == "click") Input.Click(Camera.main.WorldToScreenPoint(Point(words)));
 				else if (!Press(words)) Console.WriteLine("(nothing on screen answers " + words[0] + ")");
 			}
-			// A missing, malformed or unknown argument: the line is not taken.
-			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is OverflowException || e is ArgumentException || e is InvalidOperationException)
+			// A missing, malformed or unknown argument (the player logs the scripts' own exceptions): the line is not taken.
+			catch (Exception e)
 			{
 				Console.WriteLine("(cannot take \"" + line + "\": " + e.Message + ")");
 				continue;

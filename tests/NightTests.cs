@@ -77,26 +77,16 @@ public class NightTests : Play
 	}
 
 	[Fact]
-	public void AColonistWithNoHealthLeftDies()
+	public void AColonistWithNoHealthLeftDiesAndEachUnhappyOneLeavesOnceButNotTheLeader()
 	{
 		Day(100);
-		GameObject dying = Panel.druzyna[2];
+		GameObject leader = Panel.lider, dying = Panel.druzyna[2];
 		Data(dying).stan[0] = 0;
 		Data(dying).efekty.Add(new Vector2(9, 0));
+		Data(Panel.druzyna[1]).stan[1] = Data(Panel.druzyna[3]).stan[1] = 0;
 		Panel panel = Night();
 		AnswerUntil(Data(dying).imie + " died.");
 		Assert.DoesNotContain(dying, panel.druzyna);
-	}
-
-	[Fact]
-	public void ADeathCountsEachUnhappyMemberOnceAndTheyLeaveButNotTheLeader()
-	{
-		Panel panel = Day(100);
-		GameObject leader = panel.lider, dying = panel.druzyna[3];
-		Data(dying).stan[0] = 0;
-		Data(dying).efekty.Add(new Vector2(9, 0));
-		Data(panel.druzyna[1]).stan[1] = Data(panel.druzyna[2]).stan[1] = 0;
-		Night();
 		AnswerUntil("Day 1");
 		Assert.Equal(new[] { leader }, panel.druzyna);
 	}

@@ -639,7 +639,7 @@ public class Panel : MonoBehaviour {
 		{
 			Dane dane = lista[i].GetComponent<Dane>();
 			Vector2 efekt = dane.efekty[0];
-			bool auto = dane.auto;
+			bool autem = dane.auto;
 			int wartosc = 3;
 			if (dane.auto)
 			{
@@ -664,7 +664,7 @@ public class Panel : MonoBehaviour {
 					if (efekt == new Vector2(1, 6)) tablica[0]++;
 					break;
 				case 3:
-					if (efekt == new Vector2(2, 4) && auto) tablica[5] += 2;
+					if (efekt == new Vector2(2, 4) && autem) tablica[5] += 2;
 					break;
 				case 4:
 					if (efekt == new Vector2(2, 6)) wartosc++;

@@ -205,7 +205,7 @@ public static class Scenes
 
 		GameObject controller = Make("GameController", null);
 		controller.tag = "GameController";
-		ay tutorial = controller.AddComponent<ay>();
+		Poradnik tutorial = controller.AddComponent<Poradnik>();
 		tutorial.canvas = canvas.transform;
 		tutorial.maska = 1 << 8 | 1 << 9;
 		tutorial.napis = message.transform.Find("Napis").GetComponent<Text>();

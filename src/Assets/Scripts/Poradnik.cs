@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 [Serializable]
-public class ay : MonoBehaviour
+public class Poradnik : MonoBehaviour
 {
     public Transform canvas;
     public LayerMask maska;

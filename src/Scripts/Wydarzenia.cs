@@ -159,7 +159,7 @@ public class Wydarzenia : MonoBehaviour
 			}
 			panel.rezerwy[6] -= liczBunt;
 			panel.rezerwy[7] += liczBunt;
-			string akcja = (("Residents of one of your house (" + buntownicyNazwa + ") organised a party. They ate " + Boo.Lang.Runtime.RuntimeServices.op_Addition(liczBunt, " food rations and they produced ")) + Boo.Lang.Runtime.RuntimeServices.op_Addition(liczBunt, " pc. of trash. "));
+			string akcja = "Residents of one of your house (" + buntownicyNazwa + ") organised a party. They ate " + liczBunt + " food rations and they produced " + liczBunt + " pc. of trash. ";
 			akcja += "Thanks to that they feel much better but they did it without your consent! Banish them?";
 			Okno(akcja, "Impreza");
 		}
@@ -411,7 +411,7 @@ public class Wydarzenia : MonoBehaviour
 				}
 				else
 				{
-					tekst += ((", because he/she doesn't feel well (" + Boo.Lang.Runtime.RuntimeServices.op_Addition(dane.stan[0], " hp). ")));
+					tekst += ", because he/she doesn't feel well (" + dane.stan[0] + " hp). ";
 				}
 				Okno(tekst + "Give him/her? (" + panel.rezerwy[4] + "/" + dolegliwosc.z + ")", "PrzydzielanieLekow");
 				while(!gotowy)
@@ -561,7 +561,7 @@ public class Wydarzenia : MonoBehaviour
 			foreach (GameObject buntownik in buntownicy)
 			{
 				Dane dane = (Dane) buntownik.GetComponent(typeof(Dane));
-				string tekst = "This night " + Boo.Lang.Runtime.RuntimeServices.op_Addition(dane.imie, " left your colony.");
+				string tekst = "This night " + dane.imie + " left your colony.";
 				if (dane.bron >= 0)
 				{
 					tekst = tekst.Remove(tekst.Length - 1);
@@ -620,7 +620,7 @@ public class Wydarzenia : MonoBehaviour
 			if (wydarzenie.Contains("+"))
 			{
 				warunek[1] = UnityEngine.Random.Range(4, 10) * panel.poziom / 2 + panel.dzien / 4;
-				wydarzenie = wydarzenie.Replace("+", Boo.Lang.Runtime.RuntimeServices.op_Addition(warunek[1], string.Empty));
+				wydarzenie = wydarzenie.Replace("+", warunek[1].ToString());
 			}
 			OknoKomunikat(wydarzenie.Replace("-", " "));
 		}

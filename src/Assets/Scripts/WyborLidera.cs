@@ -104,7 +104,7 @@ public class WyborLidera : UnityEngine.MonoBehaviour
                 if (i == 1)
                 {
                     int[] dane = ((Dane)(object)czlonek[i].GetComponent(typeof(Dane))).stan;
-                    string text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("Health: ", (object)dane[0]), ";Morale: "), (object)dane[1]);
+                    string text = "Health: " + dane[0] + ";Morale: " + dane[1];
                     napis.text = text.Replace(";", "\n");
                 }
                 i++;

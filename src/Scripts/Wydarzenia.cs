@@ -33,7 +33,7 @@ public class Wydarzenia : MonoBehaviour
 	public virtual  IEnumerator Zdarzenia()
 	{
 		lider = panel.lider;
-		if ((bool) lider)
+		if (lider)
 		{
 			daneL = (Dane) lider.GetComponent(typeof(Dane));
 		}
@@ -135,7 +135,7 @@ public class Wydarzenia : MonoBehaviour
 			panel.rezerwy[6] = panel.rezerwy[6] - liczCzlonkow;
 			buntownicy = ZwrocMieszkancowDomu();
 			int liczBunt = buntownicy.Count;
-			if (!(bool) lider || liczBunt < 2 || liczBunt > panel.rezerwy[6] || daneL.stan[1] > Procent())
+			if (!lider || liczBunt < 2 || liczBunt > panel.rezerwy[6] || daneL.stan[1] > Procent())
 			{
 				return ;
 			}
@@ -165,7 +165,7 @@ public class Wydarzenia : MonoBehaviour
 		}
 		else
 		{
-			if ((bool) lider && bilans * -1 > liczCzlonkow / 2 && daneL.stan[1] <= 15)
+			if (lider && bilans * -1 > liczCzlonkow / 2 && daneL.stan[1] <= 15)
 			{
 				panel.UsunCzlonka(lider, true);
 				lider = null;
@@ -181,7 +181,7 @@ public class Wydarzenia : MonoBehaviour
 			{
 				wszyscyCzlonkowie.Add(czlonek);
 			}
-			if ((bool) lider)
+			if (lider)
 			{
 				panel.rezerwy[6] -= 1;
 				wszyscyCzlonkowie.Remove(lider);
@@ -218,7 +218,7 @@ public class Wydarzenia : MonoBehaviour
 				}
 				sprStaty[nrCzlonka] = true;
 				dane = (Dane) wszyscyCzlonkowie[nrCzlonka].GetComponent(typeof(Dane));
-				if ((bool) lider && dane.efekty[0] != new Vector2(0, 5) && panel.rezerwy[6] > index && index < 3 && dane.stan[0] < 80 && Procent() > daneL.stan[1] && panel.SprEfekt(dane, new Vector2(9, 0)))
+				if (lider && dane.efekty[0] != new Vector2(0, 5) && panel.rezerwy[6] > index && index < 3 && dane.stan[0] < 80 && Procent() > daneL.stan[1] && panel.SprEfekt(dane, new Vector2(9, 0)))
 				{
 					buntownicy.Add(dane.gameObject);
 					++index;
@@ -233,7 +233,7 @@ public class Wydarzenia : MonoBehaviour
 			}
 			int ileZdolnychJest = panel.rezerwy[6];
 			panel.rezerwy[6] = 0;
-			if (index == 0 || !(bool) lider)
+			if (index == 0 || !lider)
 			{
 				return ;
 			}
@@ -367,7 +367,7 @@ public class Wydarzenia : MonoBehaviour
 						}
 					}
 				}
-				if ((bool) leczyDane)
+				if (leczyDane)
 				{
 					leczyDane.stan[leczenie] = Mathf.Clamp(leczyDane.stan[leczenie] + 10, 0, 100);
 				}
@@ -480,7 +480,7 @@ public class Wydarzenia : MonoBehaviour
 						continue;
 					}
 					Zawartosc dom = panel.WskazDom(czlonek);
-					if ((bool) dom)
+					if (dom)
 					{
 						foreach (GameObject domownik in dom.zawarte)
 						{
@@ -515,7 +515,7 @@ public class Wydarzenia : MonoBehaviour
 				buntownicy.Add(czlonek);
 			}
 		}
-		if ((bool) lider)
+		if (lider)
 		{
 			daneL.stan[0] = Mathf.Clamp(daneL.stan[0] + 10, 0, 100);
 		}
@@ -546,7 +546,7 @@ public class Wydarzenia : MonoBehaviour
 			panel.Przegrana("All members of your colony died.");
 			yield break;
 		}
-		if ((bool) lider && buntownicy.Count * 1f / panel.druzyna.Count * 100 > daneL.stan[1])
+		if (lider && buntownicy.Count * 1f / panel.druzyna.Count * 100 > daneL.stan[1])
 		{
 			panel.UsunCzlonka(lider, true);
 			lider = null;
@@ -662,7 +662,7 @@ public class Wydarzenia : MonoBehaviour
 					}
 				}
 			}
-			if ((bool) lider)
+			if (lider)
 			{
 				daneL.stan[1] -= 5;
 			}

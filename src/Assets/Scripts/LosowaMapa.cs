@@ -38,7 +38,7 @@ public class LosowaMapa: MonoBehaviour
 
           if(spr || Mathf.Abs(u)%3 == 0) continue;
        
-          var temp = (Instantiate(płytka, Vector2.zero, Quaternion.identity) as GameObject).transform;
+          var temp = Instantiate(płytka, Vector2.zero, Quaternion.identity).transform;
           temp.SetParent(transform);
           temp.localScale = Vector3.one;
           temp.localPosition = new Vector2(u*200, d*200);

@@ -121,7 +121,7 @@ public class NowaRozgrywka : MonoBehaviour
     {
       string[] i = osoby[j].Split(":"[0]);
       int poz = Int32.Parse(i[0]);
-      Transform obj = (UnityEngine.Object.Instantiate(panel.budynki[poz], new Vector3(float.Parse(i[1]), 0, Int32.Parse(i[2])), Quaternion.identity) as GameObject).transform;
+      Transform obj = Instantiate(panel.budynki[poz], new Vector3(float.Parse(i[1]), 0, Int32.Parse(i[2])), Quaternion.identity).transform;
       obj.SetParent(gp);
       obj.localRotation = Quaternion.Euler(-90,-30,0);
       obj.name = panel.budynki[poz].name + poz + ";";
@@ -140,7 +140,7 @@ public class NowaRozgrywka : MonoBehaviour
     {
       string[] i = osoby[j].Split(":"[0]);
       int poz = Int32.Parse(i[0]);
-      Transform obj = (Instantiate(panel.barykady[poz], new Vector3(Int32.Parse(i[2]), 0, Int32.Parse(i[3])), Quaternion.identity) as GameObject).transform;
+      Transform obj = Instantiate(panel.barykady[poz], new Vector3(Int32.Parse(i[2]), 0, Int32.Parse(i[3])), Quaternion.identity).transform;
       obj.SetParent(gp);
       obj.localRotation = Quaternion.Euler(-90,0,0);
       obj.name = panel.barykady[poz].name + poz + ";";
@@ -154,7 +154,7 @@ public class NowaRozgrywka : MonoBehaviour
     {
       string[] i = osoby[j].Split(":"[0]);
       int poz = Int32.Parse(i[0]);
-      Transform obj = (Instantiate(panel.pulapki[poz], new Vector3(Int32.Parse(i[1]), 0, Int32.Parse(i[2])), Quaternion.identity) as GameObject).transform;
+      Transform obj = Instantiate(panel.pulapki[poz], new Vector3(Int32.Parse(i[1]), 0, Int32.Parse(i[2])), Quaternion.identity).transform;
       obj.SetParent(gp);
       obj.localRotation = Quaternion.Euler(-90,0,0);
       obj.name = panel.pulapki[poz].name + poz + ";";

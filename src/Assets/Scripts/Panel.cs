@@ -455,7 +455,7 @@ public class Panel : MonoBehaviour {
 					if (Mathf.Abs(staraPozycja - pozycja) < i * 2 + 2) continue;
 					else break;
 				}
-				GameObject obiekt = (GameObject)Instantiate(robalModel, new Vector3(pozycja, 0, 10), Quaternion.identity);
+				GameObject obiekt = Instantiate(robalModel, new Vector3(pozycja, 0, 10), Quaternion.identity);
 				obiekt.transform.localScale += new Vector3(skala, skala, skala);
 				Robal robal = obiekt.GetComponent<Robal>();
 				int wartosc = (i + 1) * (i + 1);
@@ -883,7 +883,7 @@ public class Panel : MonoBehaviour {
 
 	public Transform StworzOkno (GameObject okno, bool akcja)
 	{
-		Transform obiekt = ((GameObject)Instantiate(okno)).transform;
+		Transform obiekt = Instantiate(okno).transform;
 		obiekt.SetParent(canvas);
 		obiekt.localScale = Vector3.one;
 		obiekt.localPosition = Vector3.zero;

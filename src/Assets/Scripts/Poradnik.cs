@@ -93,7 +93,7 @@ public class Poradnik : MonoBehaviour
         while (!gotowy) yield return new WaitForEndOfFrame();
         Okno("Maybe your visibility isn't large but hey there is everything you need! Wait... right now you can't see whole map. My bad. Don't worry I will help you with navigation.");
         while (!gotowy) yield return new WaitForEndOfFrame();
-        canvas.Find("Mapa").GetChild(0).localPosition = (Vector3)new Vector2(605, -295);
+        canvas.Find("Mapa").GetChild(0).localPosition = new Vector2(605, -295);
         Okno("Much better! Now you can click on that icon (that with shopping cart)");
         while (!gotowy) yield return new WaitForEndOfFrame();
         AkcjaWyczekiwanie();
@@ -254,7 +254,7 @@ public class Poradnik : MonoBehaviour
         rezerwy[1] = rezerwy[1] - 0;
         rezerwy[2] = rezerwy[2] - 2;
         Destroy(budowla);
-        lista = ((GameObject)(Instantiate(((Panel)(GetComponent(typeof(Panel)))).budynki[0], new Vector3(44, 0, 38), Quaternion.Euler(-90, 180, 0)))).transform;
+        lista = Instantiate(((Panel)(GetComponent(typeof(Panel)))).budynki[0], new Vector3(44, 0, 38), Quaternion.Euler(-90, 180, 0)).transform;
         lista.parent = swiat.transform.GetChild(1);
         lista.localRotation = Quaternion.Euler(-90, 0, 0);
         canvas.Find("Budowanie").GetChild(0).gameObject.SetActive(false);
@@ -369,7 +369,7 @@ public class Poradnik : MonoBehaviour
         while (!gotowy) yield return new WaitForEndOfFrame();
         rezerwy[1] = rezerwy[1] - 2;
         rezerwy[2] = rezerwy[2] - 6;
-        lista = ((GameObject)(Instantiate(((Panel)(GetComponent(typeof(Panel)))).budynki[1], budowla.transform.position, Quaternion.Euler(-90, 150, 0)))).transform;
+        lista = Instantiate(((Panel)(GetComponent(typeof(Panel)))).budynki[1], budowla.transform.position, Quaternion.Euler(-90, 150, 0)).transform;
         lista.parent = swiat.transform.GetChild(0);
         lista.name = "Chata";
         canvas.Find("Budowanie").GetChild(0).gameObject.SetActive(false);
@@ -464,7 +464,7 @@ public class Poradnik : MonoBehaviour
 
     public IEnumerator Budowanie(Vector3 cel, GameObject oryginal, int id, Quaternion obrot)
     {
-        Transform budynek = ((GameObject)(Instantiate(oryginal, Vector3.zero, obrot))).transform;
+        Transform budynek = Instantiate(oryginal, Vector3.zero, obrot).transform;
         Destroy(((BoxCollider)(budynek.GetComponent(typeof(BoxCollider)))));
         while (true)
         {

@@ -13,8 +13,8 @@ public class WyborLidera : UnityEngine.MonoBehaviour
         {
             panel.Cofnij();
             panel.lider = panel.druzynaWolni[0];
-            Efekty((Dane)(object)panel.lider.GetComponent(typeof(Dane)));
-            UnityEngine.Object.Destroy((UnityEngine.Object)((UnityEngine.Component)(this)).gameObject);
+            Efekty((Dane)panel.lider.GetComponent(typeof(Dane)));
+            UnityEngine.Object.Destroy(gameObject);
         }
         else
         {
@@ -52,10 +52,10 @@ public class WyborLidera : UnityEngine.MonoBehaviour
         }
         panel.Cofnij();
         panel.lider = czlonek[1];
-        Efekty((Dane)(object)panel.lider.GetComponent(typeof(Dane)));
+        Efekty((Dane)panel.lider.GetComponent(typeof(Dane)));
         panel.druzynaWolni.Remove(panel.lider);
         panel.druzynaWolni.Insert(0, panel.lider);
-        UnityEngine.Object.Destroy((UnityEngine.Object)((UnityEngine.Component)(this)).gameObject);
+        UnityEngine.Object.Destroy(gameObject);
     }
     public virtual void Efekty(Dane dane)
     {
@@ -80,7 +80,7 @@ public class WyborLidera : UnityEngine.MonoBehaviour
             int i = 0;
             while (i < czlonekId.Length)
             {
-                if ((bool)(UnityEngine.Object)czlonek[i])
+                if (czlonek[i])
                     czlonek[i].SetActive(false);
                 if (czlonekId[i] == ilosc)
                     czlonekId[i] = 0;
@@ -103,7 +103,7 @@ public class WyborLidera : UnityEngine.MonoBehaviour
                 czlonek[i].transform.rotation = obrot[i];
                 if (i == 1)
                 {
-                    int[] dane = ((Dane)(object)czlonek[i].GetComponent(typeof(Dane))).stan;
+                    int[] dane = ((Dane)czlonek[i].GetComponent(typeof(Dane))).stan;
                     string text = "Health: " + dane[0] + ";Morale: " + dane[1];
                     napis.text = text.Replace(";", "\n");
                 }

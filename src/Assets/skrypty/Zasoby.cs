@@ -26,7 +26,7 @@ public virtual GameObject WylosujCzlonek()
 {
 Panel p=(Panel)GetComponent(typeof(Panel));
 int nr=UnityEngine.Random.Range(0,ludzie.Length);
-Transform czlowiek=((GameObject)Instantiate(ludzie[nr])).transform;
+Transform czlowiek=Instantiate(ludzie[nr]).transform;
 Dane dane=(Dane)czlowiek.gameObject.AddComponent(typeof(Dane));
 
 dane.plec=nr;
@@ -130,7 +130,7 @@ int h;
 for(h=0;h<zajete.Count;h++)if(wyl==zajete[h]){u[wyl]=true;break;}
 if(h==zajete.Count)break;
 }
-dane.efekty.Add(new Vector2((float)rr,(float)wyl));
+dane.efekty.Add(new Vector2(rr,wyl));
 
 
 

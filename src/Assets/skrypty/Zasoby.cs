@@ -24,7 +24,7 @@ public class Zasoby : MonoBehaviour
 
 public virtual GameObject WylosujCzlonek()
 {
-Panel p=(Panel)GetComponent(typeof(Panel));
+Panel panel=(Panel)GetComponent(typeof(Panel));
 int nr=UnityEngine.Random.Range(0,ludzie.Length);
 Transform czlowiek=Instantiate(ludzie[nr]).transform;
 Dane dane=(Dane)czlowiek.gameObject.AddComponent(typeof(Dane));
@@ -41,96 +41,96 @@ for(; i<dane.element.Length;i++)
 bool tracilNos=false;
 
 if(nr==0)tracilNos=ZmianyWygladu(czlowiek,dane,i);
-var klorS=kolorSpodnie[UnityEngine.Random.Range(0,kolorSpodnie.Length)];
-float ilo=UnityEngine.Random.Range(0.5f,2);
-dane.kolorSpodnie=new Color32((byte)(klorS.r*ilo),(byte)(klorS.g*ilo),(byte)(klorS.b*ilo),klorS.a);
+var kolor=kolorSpodnie[UnityEngine.Random.Range(0,kolorSpodnie.Length)];
+float mnoznik=UnityEngine.Random.Range(0.5f,2);
+dane.kolorSpodnie=new Color32((byte)(kolor.r*mnoznik),(byte)(kolor.g*mnoznik),(byte)(kolor.b*mnoznik),kolor.a);
 dane.kolorBluza=new Color32((byte)UnityEngine.Random.Range(0,200),(byte)UnityEngine.Random.Range(0,200),(byte)UnityEngine.Random.Range(0,200),255);
-int randd=UnityEngine.Random.Range(0,kolorCiala.Length);
-dane.kolorCiala= randd;
+int nrCiala=UnityEngine.Random.Range(0,kolorCiala.Length);
+dane.kolorCiala= nrCiala;
 int wlosy;
 while(true)
 {
  wlosy=UnityEngine.Random.Range(0,kolorWlosow.Length);
- if(!(randd>6 && wlosy>14))break;
+ if(!(nrCiala>6 && wlosy>14))break;
 }
 dane.kolorWlosow= wlosy;
  
- bool cont=true;
- int zejd=0;
- int rr=0;
- bool[] u=new bool[imiona.GetLength(1)];
+ bool powtorz=true;
+ int liczba=0;
+ int wartosc=0;
+ bool[] uzyte=new bool[imiona.GetLength(1)];
  String imie=null;
 
- while(cont)
+ while(powtorz)
  {
- cont=false;
- rr=UnityEngine.Random.Range(0,imiona.Length/2);
- if(u[rr]){cont=true;continue;}
- imie=imiona[nr,rr];
+ powtorz=false;
+ wartosc=UnityEngine.Random.Range(0,imiona.Length/2);
+ if(uzyte[wartosc]){powtorz=true;continue;}
+ imie=imiona[nr,wartosc];
  {
 
- foreach(GameObject h in p.druzyna)if(h.GetComponent<Dane>().imie==imie)
+ foreach(GameObject czlonek in panel.druzyna)if(czlonek.GetComponent<Dane>().imie==imie)
   {
-   u[rr]=true;
-   zejd++;
-   cont=true;
+   uzyte[wartosc]=true;
+   liczba++;
+   powtorz=true;
    break;
    
   }
  }
- if(zejd==u.Length)break;
+ if(liczba==uzyte.Length)break;
  }
   dane.imie=imie;
 
 
-int lp=10;
+int pula=10;
  i=0;
 for(; i<3; i++)
 	{
-	 rr=UnityEngine.Random.Range(0,4);
-	 dane.staty[i]=rr;
-	 lp-=rr;
+	 wartosc=UnityEngine.Random.Range(0,4);
+	 dane.staty[i]=wartosc;
+	 pula-=wartosc;
 	}
-rr=UnityEngine.Random.Range(1,lp);
+wartosc=UnityEngine.Random.Range(1,pula);
  while(true)
 {
 i=  UnityEngine.Random.Range(0,3);
-if(i==0) if(!cont)cont=true; else break;
+if(i==0) if(!powtorz)powtorz=true; else break;
 else break;
 }
-dane.staty[i]+=rr;
+dane.staty[i]+=wartosc;
 //statmax osoby
-	 zejd=0;
-	rr=0;
+	 liczba=0;
+	wartosc=0;
 
 	if(!tracilNos)
 	{
 	 for(i=0; i<3; i++)
-if(zejd<dane.staty[i] || ( zejd==dane.staty[i] && UnityEngine.Random.value<0.5f)){zejd=dane.staty[i];rr=i;}
+if(liczba<dane.staty[i] || ( liczba==dane.staty[i] && UnityEngine.Random.value<0.5f)){liczba=dane.staty[i];wartosc=i;}
 	}
 else
- rr=3;
+ wartosc=3;
 
 
- zejd=10;
-while(String.IsNullOrEmpty(efekty[rr,zejd-1]))zejd--;
+ liczba=10;
+while(String.IsNullOrEmpty(efekty[wartosc,liczba-1]))liczba--;
 List<int> zajete=new List<int>();
-foreach(GameObject gg in p.druzyna) {Vector2 tt=gg.GetComponent<Dane>().efekty[0];
-	if(tt.x==rr)zajete.Add((int)tt.y);}
+foreach(GameObject czlonek in panel.druzyna) {Vector2 efekt=czlonek.GetComponent<Dane>().efekty[0];
+	if(efekt.x==wartosc)zajete.Add((int)efekt.y);}
 
- u=new bool[10];
-int wyl=0;
+ uzyte=new bool[10];
+int cecha=0;
 i=0;
-for(; i<zejd;i++)
+for(; i<liczba;i++)
 {
- wyl=UnityEngine.Random.Range(0,zejd);
- if(u[wyl]||String.IsNullOrEmpty(efekty[rr,wyl])){i--;continue;}
+ cecha=UnityEngine.Random.Range(0,liczba);
+ if(uzyte[cecha]||String.IsNullOrEmpty(efekty[wartosc,cecha])){i--;continue;}
 
 int h;
-for(h=0;h<zajete.Count;h++)if(wyl==zajete[h]){u[wyl]=true;break;}
+for(h=0;h<zajete.Count;h++)if(cecha==zajete[h]){uzyte[cecha]=true;break;}
 if(h==zajete.Count)break;
 }
-dane.efekty.Add(new Vector2(rr,wyl));
+dane.efekty.Add(new Vector2(wartosc,cecha));
 
 
 
@@ -247,100 +247,100 @@ surowce[9]="Members";
 }
 public virtual void  BronieStaty()
 {
- var bs=((Panel)GetComponent(typeof(Panel))).bronieStaty;
-  bs[0,0]=1;
-  bs[0,1]=1;
-  bs[0,2]=2;
+ var bronieStaty=((Panel)GetComponent(typeof(Panel))).bronieStaty;
+  bronieStaty[0,0]=1;
+  bronieStaty[0,1]=1;
+  bronieStaty[0,2]=2;
 
-  bs[1,0]=1;
-  bs[1,1]=2;
-  bs[1,2]=3;
+  bronieStaty[1,0]=1;
+  bronieStaty[1,1]=2;
+  bronieStaty[1,2]=3;
 
-  bs[2,0]=2;
-  bs[2,1]=6;
-  bs[2,2]=1;
+  bronieStaty[2,0]=2;
+  bronieStaty[2,1]=6;
+  bronieStaty[2,2]=1;
 
-  bs[3,0]=3;
-  bs[3,1]=5;
-  bs[3,2]=3;
+  bronieStaty[3,0]=3;
+  bronieStaty[3,1]=5;
+  bronieStaty[3,2]=3;
 
-  bs[4,0]=1;
-  bs[4,1]=2;
-  bs[4,2]=10;
+  bronieStaty[4,0]=1;
+  bronieStaty[4,1]=2;
+  bronieStaty[4,2]=10;
 
 }
 public virtual void  MiejsceSurowce()
 {
-var xzs=((Panel)GetComponent(typeof(Panel))).miejsceSurowce;
-var xsz=((Panel)GetComponent(typeof(Panel))).miejsceSzansa;
+var miejsceSurowce=((Panel)GetComponent(typeof(Panel))).miejsceSurowce;
+var miejsceSzansa=((Panel)GetComponent(typeof(Panel))).miejsceSzansa;
 
-  xzs[0,0]=3;
-  xzs[0,1]=9;
-  xzs[0,2]=6;
-  xzs[0,3]=-1;
-xsz[0,0]=85;
-xsz[0,1]=10;
-xsz[0,2]=5;
-xsz[0,3]=0;
-
-
-  xzs[1,0]=2;
-  xzs[1,1]=6;
-  xzs[1,2]=9;
-  xzs[1,3]=-1;
-xsz[1,0]=90;
-xsz[1,1]=6;
-xsz[1,2]=4;
-xsz[1,3]=0;
-
-  xzs[2,0]=0;
-  xzs[2,1]=8;
-  xzs[2,2]=9;
-  xzs[2,3]=6;
-xsz[2,0]=55;
-xsz[2,1]=30;
-xsz[2,2]=10;
-xsz[2,3]=5;
-
-  xzs[3,0]=5;
-  xzs[3,1]=1;
-  xzs[3,2]=9;
-  xzs[3,3]=6;
-xsz[3,0]=90;
-xsz[3,1]=5;
-xsz[3,2]=3;
-xsz[3,3]=2;
-
-  xzs[4,0]=6;
-  xzs[4,1]=9;
-  xzs[4,2]=4;
-  xzs[4,3]=3;
-xsz[4,0]=85;
-xsz[4,1]=12;
-xsz[4,2]=2;
-xsz[4,3]=1;
-
-  xzs[5,0]=4;
-  xzs[5,1]=6;
-  xzs[5,2]=9;
-  xzs[5,3]=-1;
-xsz[5,0]=80;
-xsz[5,1]=15;
-xsz[5,2]=5;
-xsz[5,3]=0;
-
-  xzs[6,0]=1;
-  xzs[6,1]=0;
-  xzs[6,2]=9;
-  xzs[6,3]=-1;
-xsz[6,0]=90;
-xsz[6,1]=7;
-xsz[6,2]=3;
-xsz[6,3]=0;
+  miejsceSurowce[0,0]=3;
+  miejsceSurowce[0,1]=9;
+  miejsceSurowce[0,2]=6;
+  miejsceSurowce[0,3]=-1;
+miejsceSzansa[0,0]=85;
+miejsceSzansa[0,1]=10;
+miejsceSzansa[0,2]=5;
+miejsceSzansa[0,3]=0;
 
 
-	var tab=((Panel)GetComponent(typeof(Panel))).miejsceZagrozenie;
-	for(int ile=0; ile<tab.Length; ile++) tab[ile]=42;
+  miejsceSurowce[1,0]=2;
+  miejsceSurowce[1,1]=6;
+  miejsceSurowce[1,2]=9;
+  miejsceSurowce[1,3]=-1;
+miejsceSzansa[1,0]=90;
+miejsceSzansa[1,1]=6;
+miejsceSzansa[1,2]=4;
+miejsceSzansa[1,3]=0;
+
+  miejsceSurowce[2,0]=0;
+  miejsceSurowce[2,1]=8;
+  miejsceSurowce[2,2]=9;
+  miejsceSurowce[2,3]=6;
+miejsceSzansa[2,0]=55;
+miejsceSzansa[2,1]=30;
+miejsceSzansa[2,2]=10;
+miejsceSzansa[2,3]=5;
+
+  miejsceSurowce[3,0]=5;
+  miejsceSurowce[3,1]=1;
+  miejsceSurowce[3,2]=9;
+  miejsceSurowce[3,3]=6;
+miejsceSzansa[3,0]=90;
+miejsceSzansa[3,1]=5;
+miejsceSzansa[3,2]=3;
+miejsceSzansa[3,3]=2;
+
+  miejsceSurowce[4,0]=6;
+  miejsceSurowce[4,1]=9;
+  miejsceSurowce[4,2]=4;
+  miejsceSurowce[4,3]=3;
+miejsceSzansa[4,0]=85;
+miejsceSzansa[4,1]=12;
+miejsceSzansa[4,2]=2;
+miejsceSzansa[4,3]=1;
+
+  miejsceSurowce[5,0]=4;
+  miejsceSurowce[5,1]=6;
+  miejsceSurowce[5,2]=9;
+  miejsceSurowce[5,3]=-1;
+miejsceSzansa[5,0]=80;
+miejsceSzansa[5,1]=15;
+miejsceSzansa[5,2]=5;
+miejsceSzansa[5,3]=0;
+
+  miejsceSurowce[6,0]=1;
+  miejsceSurowce[6,1]=0;
+  miejsceSurowce[6,2]=9;
+  miejsceSurowce[6,3]=-1;
+miejsceSzansa[6,0]=90;
+miejsceSzansa[6,1]=7;
+miejsceSzansa[6,2]=3;
+miejsceSzansa[6,3]=0;
+
+
+	var miejsceZagrozenie=((Panel)GetComponent(typeof(Panel))).miejsceZagrozenie;
+	for(int i=0; i<miejsceZagrozenie.Length; i++) miejsceZagrozenie[i]=42;
 }
 public virtual void  KolorCiala()
 {

@@ -52,28 +52,28 @@ public class NowaRozgrywka : MonoBehaviour
      
     for(int j=0;j<osoby.Length-1;j++)
     {
-      string[] i = osoby[j].Split(":"[0]);
+      string[] pola = osoby[j].Split(":"[0]);
      
-      int płeć = Int32.Parse(i[0]);
+      int płeć = Int32.Parse(pola[0]);
       var dane = Instantiate(zasoby.ludzie[płeć]).AddComponent(typeof(Dane)) as Dane;
       dane.plec = płeć;
-      dane.bron = Int32.Parse(i[1]);
+      dane.bron = Int32.Parse(pola[1]);
       if(dane.bron >= 0) dane.transform.Find("Bronie").GetChild(dane.bron).gameObject.SetActive(true);
-      int ile = Int32.Parse(i[2]) * 2;
+      int ile = Int32.Parse(pola[2]) * 2;
       int o = 0;
-      for(; o<ile; o+=2) dane.efekty.Add(new Vector2(Int32.Parse(i[3+o]), Int32.Parse(i[4+o])));
-      dane.stan[0] = Int32.Parse(i[3+o]);
-      dane.stan[1] = Int32.Parse(i[4+o]);
+      for(; o<ile; o+=2) dane.efekty.Add(new Vector2(Int32.Parse(pola[3+o]), Int32.Parse(pola[4+o])));
+      dane.stan[0] = Int32.Parse(pola[3+o]);
+      dane.stan[1] = Int32.Parse(pola[4+o]);
 
       for(int k=0; k<3; k++)
       {
-        dane.staty[k] = Int32.Parse(i[o+5]);
+        dane.staty[k] = Int32.Parse(pola[o+5]);
         o++;
       }
 
       for(int k=0; k<3; k++)
       {
-        dane.statyOryginalne[k] = Int32.Parse(i[o+5]);
+        dane.statyOryginalne[k] = Int32.Parse(pola[o+5]);
         o++;
       }
 
@@ -81,81 +81,81 @@ public class NowaRozgrywka : MonoBehaviour
       dane.element = new int[ile];
       for(int k=0; k<ile; k++)
       {
-        dane.element[k] = Int32.Parse(i[o+5]);
+        dane.element[k] = Int32.Parse(pola[o+5]);
         o++;
       }
 
-      dane.imie = i[o+5];
-      dane.kolorBluza = new Color32((byte)Int32.Parse(i[o+6]),(byte)Int32.Parse(i[o+7]),(byte)Int32.Parse(i[o+8]), 255);
-      dane.kolorCiala = Int32.Parse(i[o+9]);
-      dane.kolorSpodnie = new Color32((byte)Int32.Parse(i[o+10]),(byte)Int32.Parse(i[o+11]),(byte)Int32.Parse(i[o+12]), 255);
-      dane.kolorWlosow = Int32.Parse(i[o+13]);
+      dane.imie = pola[o+5];
+      dane.kolorBluza = new Color32((byte)Int32.Parse(pola[o+6]),(byte)Int32.Parse(pola[o+7]),(byte)Int32.Parse(pola[o+8]), 255);
+      dane.kolorCiala = Int32.Parse(pola[o+9]);
+      dane.kolorSpodnie = new Color32((byte)Int32.Parse(pola[o+10]),(byte)Int32.Parse(pola[o+11]),(byte)Int32.Parse(pola[o+12]), 255);
+      dane.kolorWlosow = Int32.Parse(pola[o+13]);
 
       panel.druzyna.Add(dane.gameObject);
       dane.gameObject.SetActive(false);
     }
 
-    foreach(GameObject i in panel.druzyna) panel.bezdomni.Add(i);
+    foreach(GameObject czlonek in panel.druzyna) panel.bezdomni.Add(czlonek);
 
-    Transform gp = panel.swiat.Find("Obroncy");
+    Transform rodzic = panel.swiat.Find("Obroncy");
     osoby = linia[1].Split(";"[0]); //znaczniki pozycji postaci
     for(int j=0;j<osoby.Length-1;j++)
     {
-      string[] i = osoby[j].Split(":"[0]);
+      string[] pola = osoby[j].Split(":"[0]);
      
-      Transform temp =  panel.druzyna[Int32.Parse(i[0])].transform;
-      Vector3 poz = new Vector3(Int32.Parse(i[1]), 0, Int32.Parse(i[2]));
-      temp.SetParent(gp);
+      Transform temp =  panel.druzyna[Int32.Parse(pola[0])].transform;
+      Vector3 poz = new Vector3(Int32.Parse(pola[1]), 0, Int32.Parse(pola[2]));
+      temp.SetParent(rodzic);
       temp.localScale = new Vector3(0.5f,0.5f, 0.5f);
       temp.position = poz;
       temp.localRotation = Quaternion.identity;
       temp.gameObject.SetActive(true);
     }
 
-    gp = panel.swiat.Find("Budynki");
+    rodzic = panel.swiat.Find("Budynki");
 
-    for(int j=0;j<gp.childCount;j++) Destroy(gp.GetChild(j).gameObject);
+    for(int j=0;j<rodzic.childCount;j++) Destroy(rodzic.GetChild(j).gameObject);
 
     osoby = linia[2].Split(";"[0]); //znaczniki wszystkich budynków
     for(int j=0;j<osoby.Length-1;j++)
     {
-      string[] i = osoby[j].Split(":"[0]);
-      int poz = Int32.Parse(i[0]);
-      Transform obj = Instantiate(panel.budynki[poz], new Vector3(float.Parse(i[1]), 0, Int32.Parse(i[2])), Quaternion.identity).transform;
-      obj.SetParent(gp);
+      string[] pola = osoby[j].Split(":"[0]);
+      int poz = Int32.Parse(pola[0]);
+      Transform obj = Instantiate(panel.budynki[poz], new Vector3(float.Parse(pola[1]), 0, Int32.Parse(pola[2])), Quaternion.identity).transform;
+      obj.SetParent(rodzic);
       obj.localRotation = Quaternion.Euler(-90,-30,0);
       obj.name = panel.budynki[poz].name + poz + ";";
 
-      for(int o=3; o<i.Length-1; o++)
+      for(int o=3; o<pola.Length-1; o++)
       {
-        GameObject osoba = panel.druzyna[Int32.Parse(i[o])];
+        GameObject osoba = panel.druzyna[Int32.Parse(pola[o])];
         (obj.GetComponent(typeof(Zawartosc)) as Zawartosc).zawarte.Add(osoba);
         panel.bezdomni.Remove(osoba);
       }
     }
 
-    gp = panel.swiat.Find("Barykady");
+    rodzic = panel.swiat.Find("Barykady");
     osoby = linia[3].Split(";"[0]); //znaczniki barykad
     for(int j=0;j<osoby.Length-1;j++)
     {
-      string[] i = osoby[j].Split(":"[0]);
-      int poz = Int32.Parse(i[0]);
-      Transform obj = Instantiate(panel.barykady[poz], new Vector3(Int32.Parse(i[2]), 0, Int32.Parse(i[3])), Quaternion.identity).transform;
-      obj.SetParent(gp);
+      string[] pola = osoby[j].Split(":"[0]);
+      int poz = Int32.Parse(pola[0]);
+      Transform obj = Instantiate(panel.barykady[poz], new Vector3(Int32.Parse(pola[2]), 0, Int32.Parse(pola[3])), Quaternion.identity).transform;
+      obj.SetParent(rodzic);
       obj.localRotation = Quaternion.Euler(-90,0,0);
       obj.name = panel.barykady[poz].name + poz + ";";
-      (obj.GetComponent(typeof(Barykada)) as Barykada).zdrowie = Int32.Parse(i[1]);
+      (obj.GetComponent(typeof(Barykada)) as Barykada).zdrowie = Int32.Parse(pola[1]);
       (obj.GetComponent(typeof(Barykada)) as Barykada).maksymalneZdrowie = (panel.barykady[poz].GetComponent(typeof(Barykada)) as Barykada).zdrowie;
     }
 
-    gp = panel.swiat.Find("Pulapki");
+    rodzic = panel.swiat.Find("Pulapki");
     osoby = linia[4].Split(";"[0]); //znaczniki pułapek
     for(int j=0;j<osoby.Length-1;j++)
     {
-      string[] i = osoby[j].Split(":"[0]);
-      int poz = Int32.Parse(i[0]);
-      Transform obj = Instantiate(panel.pulapki[poz], new Vector3(Int32.Parse(i[1]), 0, Int32.Parse(i[2])), Quaternion.identity).transform;
-      obj.SetParent(gp);
+      string[] pola = osoby[j].Split(":"[0]);
+      int poz = Int32.Parse(pola[0]);
+      Transform obj = Instantiate(panel.pulapki[poz], new Vector3(Int32.Parse(pola[1]), 0, Int32.Parse(pola[2])), Quaternion.identity).transform;
+      obj.SetParent(rodzic);
       obj.localRotation = Quaternion.Euler(-90,0,0);
       obj.name = panel.pulapki[poz].name + poz + ";";
     }

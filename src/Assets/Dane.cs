@@ -96,12 +96,12 @@ public class Dane : MonoBehaviour {
 			int dystans = 1000;
 			GameObject najblizszy = null;
 			
-			GameObject[] czesci = GameObject.FindGameObjectsWithTag("Robal");
-			for(int i = 0, l = czesci.Length; i < l; i++) {
-				float odleglosc = Vector3.Distance(czesci[i].transform.position, pozycja);
+			GameObject[] robale = GameObject.FindGameObjectsWithTag("Robal");
+			for(int i = 0, l = robale.Length; i < l; i++) {
+				float odleglosc = Vector3.Distance(robale[i].transform.position, pozycja);
 				if(dystans > odleglosc) {
 					dystans = (int)odleglosc;
-					najblizszy = czesci[i];
+					najblizszy = robale[i];
 				}
 			}
 			

@@ -114,9 +114,9 @@ public virtual void OnTriggerStay (Collider other)
      if (other.tag == "Ludzie")
          other.transform.GetComponent<Dane>().Zaatakowano(obrazenia);
      else if (other.tag == "Barykada") {
-         Barykada a = other.transform.GetComponent<Barykada>();
-         a.Zaatakowano(obrazenia);
-         Zaatakowano(a.obrazenia);
+         Barykada barykada = other.transform.GetComponent<Barykada>();
+         barykada.Zaatakowano(obrazenia);
+         Zaatakowano(barykada.obrazenia);
      }
 }
 public virtual IEnumerator Atak()

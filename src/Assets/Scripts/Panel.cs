@@ -754,13 +754,13 @@ public class Panel : MonoBehaviour {
 	{
 		float szansa = UnityEngine.Random.value;
 		float przedzial = default(float);
-		int zmienna = 0;
-		for (; zmienna < 5; zmienna++)
+		int bron = 0;
+		for (; bron < 5; bron++)
 		{
-			przedzial += 0.3f - zmienna * 0.05f;
+			przedzial += 0.3f - bron * 0.05f;
 			if (szansa <= przedzial) break;
 		}
-		bronie[zmienna]++;
+		bronie[bron]++;
 		bronieIlosc++;
 	}
 

@@ -103,13 +103,13 @@ public class Poradnik : MonoBehaviour
         while (!gotowy) yield return new WaitForEndOfFrame();
         AkcjaWyczekiwanie();
         while (!gotowy) yield return new WaitForEndOfFrame();
-        Dane statyczne = (Dane)(druzyna[0].GetComponent(typeof(Dane)));
+        Dane dane = (Dane)(druzyna[0].GetComponent(typeof(Dane)));
         for (i = 0; i < 3; i++)
         {
-            statyczne.staty[i] = i * i + 1;
+            dane.staty[i] = i * i + 1;
         }
-        statyczne.efekty.Clear();
-        statyczne.efekty.Add(new Vector2(2, 1));
+        dane.efekty.Clear();
+        dane.efekty.Add(new Vector2(2, 1));
         druzyna[0].SetActive(true);
         druzyna[0].GetComponent<Animation>().Play("Armature|stanie");
         druzyna[0].transform.position = new Vector3(0.85f, -1.5f, 0);
@@ -117,8 +117,8 @@ public class Poradnik : MonoBehaviour
         canvas.Find("Mapa").gameObject.SetActive(false);
         Transform lista = canvas.Find("Wysylka");
         lista.gameObject.SetActive(true);
-        ((Text)(lista.Find("Imie").GetComponent(typeof(Text)))).text = statyczne.imie;
-        ((Text)(lista.Find("Zagrozenie").GetComponent(typeof(Text)))).text = "Risk: " + ((Panel)(GetComponent(typeof(Panel)))).ObliczRyzyko(statyczne, 4) + "%";
+        ((Text)(lista.Find("Imie").GetComponent(typeof(Text)))).text = dane.imie;
+        ((Text)(lista.Find("Zagrozenie").GetComponent(typeof(Text)))).text = "Risk: " + ((Panel)(GetComponent(typeof(Panel)))).ObliczRyzyko(dane, 4) + "%";
         Okno("Here you can sending people to earlier selected place like Supermarket or Disneyland (removed because budget was too small).");
         while (!gotowy) yield return new WaitForEndOfFrame();
         Okno("Every person that was sent will bring 3 items unless he/she will have ability to bring more things.");
@@ -131,7 +131,7 @@ public class Poradnik : MonoBehaviour
         while (!gotowy) yield return new WaitForEndOfFrame();
         Transform dziecko = lista.Find("Lista").Find("Tekst");
         dziecko.gameObject.SetActive(true);
-        ((Text)(dziecko.GetComponent(typeof(Text)))).text = statyczne.imie;
+        ((Text)(dziecko.GetComponent(typeof(Text)))).text = dane.imie;
         for (i = 0; i < 3; i++)
         {
             lista.GetChild(i).gameObject.SetActive(false);
@@ -158,7 +158,7 @@ public class Poradnik : MonoBehaviour
         lista.gameObject.SetActive(false);
         lista.Find("Detale").gameObject.SetActive(false);
         canvas.Find("Druzyna").gameObject.SetActive(true);
-        ((Text)(canvas.Find("Druzyna").Find("Imie").GetComponent(typeof(Text)))).text = statyczne.imie;
+        ((Text)(canvas.Find("Druzyna").Find("Imie").GetComponent(typeof(Text)))).text = dane.imie;
         druzyna[0].transform.position = new Vector3(-2, -1.5f, 0.1f);
         druzyna[0].transform.rotation = Quaternion.Euler(0, 125, 0);
         Okno("Wow! This person have some nice statistics that are ideal for travelling.");

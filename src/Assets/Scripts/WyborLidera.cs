@@ -111,13 +111,13 @@ public class WyborLidera : UnityEngine.MonoBehaviour
             }
         }
     }
-    public virtual void Zmien(int q)
+    public virtual void Zmien(int kierunek)
     {
         {
             int i = 0;
             while (i < czlonekId.Length)
             {
-                czlonekId[i] = czlonekId[i] + q;
+                czlonekId[i] = czlonekId[i] + kierunek;
                 i++;
             }
         }

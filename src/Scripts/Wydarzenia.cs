@@ -673,10 +673,9 @@ public class Wydarzenia : MonoBehaviour
 	{
 		panel.komendy.mapa.GetChild(0).GetChild(2).gameObject.SetActive(true);
 		int nr = 0;
-		int[] miejsca = panel.miejsceZagrozenieRoj;
-		for (int ile = miejsca.Length; nr < ile; ++nr)
+		for (; nr < panel.miejsceZagrozenieRoj.Length; ++nr)
 		{
-			miejsca[nr] = 0;
+			panel.miejsceZagrozenieRoj[nr] = 0;
 		}
 	}
 	public virtual  void ImprezaOdmowa()
@@ -740,7 +739,7 @@ public class Wydarzenia : MonoBehaviour
 		{
 			if (robInfo[i] > 0)
 			{
-				wynik += ((("" + robInfo[i] + " ") + rodzajRoba[i]) + ", ");
+				wynik += robInfo[i] + " " + rodzajRoba[i] + ", ";
 				spr = true;
 			}
 		}
@@ -839,10 +838,9 @@ public class Wydarzenia : MonoBehaviour
 	public virtual  bool WolneZagrozenia()
 	{
 		int wydarzenie = 0;
-		bool[] wydarzenieSpr = zagrozenieSpr;
-		for (int ub = wydarzenieSpr.Length; wydarzenie < ub; ++wydarzenie)
+		for (; wydarzenie < zagrozenieSpr.Length; ++wydarzenie)
 		{
-			if (!wydarzenieSpr[wydarzenie])
+			if (!zagrozenieSpr[wydarzenie])
 			{
 				return true;
 			}

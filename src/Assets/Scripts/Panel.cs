@@ -376,7 +376,7 @@ public class Panel : MonoBehaviour {
 		if (swiat.gameObject.activeSelf) swiat.gameObject.SetActive(false);
 		int i = 0;
 		GameObject[] robale = GameObject.FindGameObjectsWithTag("Robal");
-		for (int iMax = robale.Length; i < iMax; i++) robale[i].gameObject.SetActive(false);
+		for (; i < robale.Length; i++) robale[i].gameObject.SetActive(false);
 		powod = "Defeat;;" + powod;
 		wydarzenia.OknoKomunikat(powod);
 
@@ -849,7 +849,7 @@ public class Panel : MonoBehaviour {
 				{
 					materialy[j] = render.materials[j];
 					materialy[j].shader = cieniowanie;
-					materialy[j].color = materialy[j].color = new Color(materialy[j].color.r, materialy[j].color.g, materialy[j].color.b, i);
+					materialy[j].color = new Color(materialy[j].color.r, materialy[j].color.g, materialy[j].color.b, i);
 				}
 				render.materials = materialy;
 			}

@@ -38,10 +38,10 @@ public class LosowaMapa: MonoBehaviour
 
           if(spr || Mathf.Abs(u)%3 == 0) continue;
        
-          var temp = Instantiate(płytka, Vector2.zero, Quaternion.identity).transform;
-          temp.SetParent(transform);
-          temp.localScale = Vector3.one;
-          temp.localPosition = new Vector2(u*200, d*200);
+          var kopia = Instantiate(płytka, Vector2.zero, Quaternion.identity).transform;
+          kopia.SetParent(transform);
+          kopia.localScale = Vector3.one;
+          kopia.localPosition = new Vector2(u*200, d*200);
         }
       }
       Destroy(płytka);

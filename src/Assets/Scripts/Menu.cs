@@ -19,12 +19,12 @@ public class Menu: MonoBehaviour
         okno[0].transform.Find("Kontynuacja").gameObject.SetActive(false);
     else zapis = true;
 
-    string temp = "Survived days:.";
-    temp += ".Easy:\t\t" + PlayerPrefs.GetInt("Dzien"+1);
-    temp += ".Normal:\t\t" + PlayerPrefs.GetInt("Dzien"+2);
-    temp += ".Hard:\t\t" + PlayerPrefs.GetInt("Dzien"+3);
+    string tekst = "Survived days:.";
+    tekst += ".Easy:\t\t" + PlayerPrefs.GetInt("Dzien"+1);
+    tekst += ".Normal:\t\t" + PlayerPrefs.GetInt("Dzien"+2);
+    tekst += ".Hard:\t\t" + PlayerPrefs.GetInt("Dzien"+3);
 
-    (okno[3].transform.GetChild(0).GetComponent(typeof(UnityEngine.UI.Text)) as UnityEngine.UI.Text).text = temp.Replace(".", "\n");
+    (okno[3].transform.GetChild(0).GetComponent(typeof(UnityEngine.UI.Text)) as UnityEngine.UI.Text).text = tekst.Replace(".", "\n");
    
     stareOkno = -1;
 

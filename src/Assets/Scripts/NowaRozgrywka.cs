@@ -28,10 +28,10 @@ public class NowaRozgrywka : MonoBehaviour
     Zasoby zasoby = GetComponent(typeof(Zasoby)) as Zasoby;
     for(int o=4;o>0;o--)
     {
-      GameObject temp = zasoby.WylosujCzlonek();
-      panel.ZnajdzDom(temp);
-      panel.druzyna.Add(temp);
-      temp.SetActive(false);
+      GameObject czlonek = zasoby.WylosujCzlonek();
+      panel.ZnajdzDom(czlonek);
+      panel.druzyna.Add(czlonek);
+      czlonek.SetActive(false);
     }
   }
  
@@ -103,13 +103,13 @@ public class NowaRozgrywka : MonoBehaviour
     {
       string[] pola = osoby[j].Split(":"[0]);
      
-      Transform temp =  panel.druzyna[Int32.Parse(pola[0])].transform;
+      Transform obronca =  panel.druzyna[Int32.Parse(pola[0])].transform;
       Vector3 poz = new Vector3(Int32.Parse(pola[1]), 0, Int32.Parse(pola[2]));
-      temp.SetParent(rodzic);
-      temp.localScale = new Vector3(0.5f,0.5f, 0.5f);
-      temp.position = poz;
-      temp.localRotation = Quaternion.identity;
-      temp.gameObject.SetActive(true);
+      obronca.SetParent(rodzic);
+      obronca.localScale = new Vector3(0.5f,0.5f, 0.5f);
+      obronca.position = poz;
+      obronca.localRotation = Quaternion.identity;
+      obronca.gameObject.SetActive(true);
     }
 
     rodzic = panel.swiat.Find("Budynki");

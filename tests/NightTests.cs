@@ -92,6 +92,20 @@ public class NightTests : Play
 	}
 
 	[Fact]
+	public void TwoDieTheSecondUnhappyAndTheNightStillEnds()
+	{
+		Day(100);
+		Dane first = Data(Panel.druzyna[1]), second = Data(Panel.druzyna[2]);
+		string firstName = first.imie, secondName = second.imie;
+		first.stan[0] = second.stan[0] = second.stan[1] = 0;
+		second.efekty[0] = new Vector2(0, 0);
+		Night();
+		AnswerUntil(firstName + " died.");
+		AnswerUntil(secondName + " died.");
+		AnswerUntil("Day 1");
+	}
+
+	[Fact]
 	public void BanishmentWithoutReasonAngersThePeopleAndWithReasonIsUnderstood()
 	{
 		Panel panel = Day(100);

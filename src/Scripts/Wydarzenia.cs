@@ -531,7 +531,7 @@ public class Wydarzenia : MonoBehaviour
 					continue;
 				}
 				dane.stan[1] = Mathf.Clamp(dane.stan[1] - 10, 0, 100);
-				if (dane.stan[1] < UnityEngine.Random.Range(10, 25) && dane.efekty[0] != new Vector2(1, 2) && dane.gameObject != lider && !buntownicy.Contains(czlonek))
+				if (dane.stan[1] < UnityEngine.Random.Range(10, 25) && dane.efekty[0] != new Vector2(1, 2) && dane.gameObject != lider && !buntownicy.Contains(czlonek) && !ofiary.Contains(czlonek))
 				{
 					buntownicy.Add(czlonek);
 				}

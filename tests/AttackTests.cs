@@ -73,6 +73,28 @@ public class AttackTests : Play
 	}
 
 	[Fact]
+	public void AGuardBittenByTwoAliensAtOnceDiesOnceAndHisWeaponComesBackOnce()
+	{
+		NewGame();
+		Panel panel = Panel;
+		Data(panel.druzynaWolni[0]).bron = 4;
+		Press("OknoObsadzanieCzlonkow", "44", "0", "42");
+		Press("ObsadzanieCzlonkowDodaj");
+		GameObject guard = Defenders()[0];
+		Data(guard).stan[0] = 0;
+		BoxCollider box = guard.AddComponent<BoxCollider>();
+		box.size = new Vector3(1, 2, 1);
+		box.center = new Vector3(0, 1.5f, 0);
+		int team = panel.druzyna.Count, free = panel.bronie[4];
+		Alien(new Vector3(44, 0, 40));
+		Alien(new Vector3(44, 0, 40));
+		Until(() => !guard);
+		Player.Frames(100);
+		Assert.Equal(team - 1, panel.druzyna.Count);
+		Assert.Equal(free + 1, panel.bronie[4]);
+	}
+
+	[Fact]
 	public void ABittenBarricadeLosesHealthAndGoesAtZero()
 	{
 		NewGame();

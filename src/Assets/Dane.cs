@@ -131,6 +131,7 @@ public class Dane : MonoBehaviour {
 	}
 	
 	public void Zaatakowano (float dmg) {
+		if(stan[0] < 0) return;
 		if(efekty.Count > 0 && efekty[0] == new Vector2(2,3) ) {
 			if (!(Random.value < 0.25f) ) {
 				return;

@@ -92,6 +92,18 @@ public class NightTests : Play
 	}
 
 	[Fact]
+	public void TheLeaderDiesAndEveryoneElseLeavesSoTheGameIsLost()
+	{
+		Day(100);
+		Data(Panel.lider).stan[0] = 0;
+		Data(Panel.lider).efekty.Add(new Vector2(9, 0));
+		foreach (GameObject member in Panel.druzyna.Where(m => m != Panel.lider)) Data(member).stan[1] = 0;
+		Night();
+		AnswerUntil("All members of your colony died.");
+		Assert.StartsWith("Defeat", Event);
+	}
+
+	[Fact]
 	public void TwoDieTheSecondUnhappyAndTheNightStillEnds()
 	{
 		Day(100);

@@ -541,11 +541,6 @@ public class Wydarzenia : MonoBehaviour
 				yield return new WaitForEndOfFrame();
 			}
 		}
-		if (panel.druzyna.Count == 0)
-		{
-			panel.Przegrana("All members of your colony died.");
-			yield break;
-		}
 		if (lider && buntownicy.Count * 1f / panel.druzyna.Count * 100 > daneL.stan[1])
 		{
 			panel.UsunCzlonka(lider, true);
@@ -574,6 +569,11 @@ public class Wydarzenia : MonoBehaviour
 					yield return new WaitForEndOfFrame();
 				}
 			}
+		}
+		if (panel.druzyna.Count == 0)
+		{
+			panel.Przegrana("All members of your colony died.");
+			yield break;
 		}
 		zajete = false;
 	}
